@@ -70,12 +70,11 @@ namespace SmsServiceOtenetCorporate
 			{
 				using (HttpWebResponse resp = (HttpWebResponse)myReq.GetResponse())
 				{
+					cm.StoreCookies(resp);
 				}
 			}
 			catch(WebException webex)
 			{
-				// Cookies from the login reply are stored only when GetResponse throws; a reply
-				// returned without an exception is disposed and its cookies are not kept.
 				cm.StoreCookies((HttpWebResponse)webex.Response);
 				webex.Response.Close();
 			}

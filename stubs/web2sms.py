@@ -24,15 +24,16 @@ class Web2Sms(http.server.BaseHTTPRequestHandler):
 		pass
 
 	def reply(self, code, body="", session=None, location=None):
+		data = body.encode()
 		self.send_response(code)
 		if session:
 			self.send_header("Set-Cookie", "JSESSIONID=" + session + "; Path=/umwebmail")
 		if location:
 			self.send_header("Location", location)
 		self.send_header("Content-Type", "text/html; charset=utf-8")
-		self.send_header("Content-Length", str(len(body.encode())))
+		self.send_header("Content-Length", str(len(data)))
 		self.end_headers()
-		self.wfile.write(body.encode())
+		self.wfile.write(data)
 
 	def do_GET(self):
 		session = uuid.uuid4().hex

@@ -88,7 +88,6 @@ namespace SmsServiceOtenetCorporate
 			reqString = "email=" + UriEscape.EscapeUriDataStringRfc3986(UsernameGiven) + "&phone=" + UriEscape.EscapeUriDataStringRfc3986(recipientFormatted) + "&message=" + UriEscape.EscapeUriDataStringRfc3986(message).Replace("%20", "+") + "&laterfinal=null";
 			cm.PublishCookies(myReq);
 				
-			ASCIIEncoding encoding2=new ASCIIEncoding();
 			byte[] data2=encoding.GetBytes(reqString);
 			myReq.ContentLength=data2.Length;
 			
